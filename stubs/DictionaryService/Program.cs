@@ -29,13 +29,12 @@ namespace DictionaryService
             Thread.Sleep(Timeout.Infinite);
         }
 
-        public static HttpListener Start(string prefix)
+        public static void Start(string prefix)
         {
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(prefix);
             listener.Start();
             new Thread(() => Serve(listener)) { IsBackground = true }.Start();
-            return listener;
         }
 
         static void Serve(HttpListener listener)
