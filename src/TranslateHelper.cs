@@ -54,8 +54,8 @@ namespace Translation
                     {
                         // Keeps the text between the 12-character marker "ex><![CDATA[" and the
                         // last 8 characters of the line, so the closing part of the tag must sit
-                        // at the line end. A shorter line makes Substring throw, which the empty
-                        // catch swallows and ends the read.
+                        // at the line end. A shorter line makes Substring throw, which ends the read
+                        // with the error message below.
                         str_ex = str_line.Substring(index + 12, str_line.Length - index - 12 - 8); //结果提取
                         results.Add(str_ex);
                     }
@@ -63,7 +63,8 @@ namespace Translation
             }
             catch
             {
-
+                // A broken reply gives the error message and is not stored, not partial results.
+                results.Clear();
             }
             finally
             {

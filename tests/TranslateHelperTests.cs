@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using DictionaryService;
 using Xunit;
 
@@ -66,6 +68,26 @@ namespace Translation.Tests
             UseProxy(servicePort);
             Assert.Equal(new[] { "无翻译结果或遇到错误" }, TranslateHelper.Translate("xyzzy"));
             Assert.False(TranslateHelper.history.ContainsKey("xyzzy"));
+        }
+
+        [Fact]
+        public void BrokenReplyGivesErrorMessageAndIsNotStored()
+        {
+            int port = FreePort();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add("http://+:" + port + "/");
+            listener.Start();
+            new Thread(() =>
+            {
+                HttpListenerContext context = listener.GetContext();
+                byte[] body = Encoding.UTF8.GetBytes("<ex><![CDATA[n. 梨]]></ex>\n<ex><![CDATA[n.\n");
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }) { IsBackground = true }.Start();
+            UseProxy(port);
+            Assert.Equal(new[] { "无翻译结果或遇到错误" }, TranslateHelper.Translate("pear"));
+            Assert.False(TranslateHelper.history.ContainsKey("pear"));
+            listener.Stop();
         }
     }
 }
